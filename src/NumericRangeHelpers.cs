@@ -8,6 +8,7 @@ using NationalInstruments.Controls;
 using NationalInstruments.Controls.Primitives;
 using NationalInstruments.DataTypes;
 using NationalInstruments.DataValues;
+using Range = NationalInstruments.Controls.Range;
 
 namespace NationalInstruments.FuseControls
 {
