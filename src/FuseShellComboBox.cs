@@ -157,20 +157,22 @@ namespace NationalInstruments.FuseControls
             {
                 BindingOperations.SetBinding(this, ItemsSourceProperty,
                     new Binding("CommandParameter.Choices") { RelativeSource = RelativeSource.Self });
-                // PropertyChanged pushes each selection change to SelectedChoice immediately.
-                // Because the path goes through CommandParameter, a replaced parameter is followed
+                // One way: the selection follows SelectedChoice, and OnSelectionChanged writes a
+                // new choice back itself, after comparing it with the parameter's value. Because
+                // the path goes through CommandParameter, a replaced parameter is followed
                 // automatically.
                 BindingOperations.SetBinding(this, SelectedItemProperty,
-                    new Binding("CommandParameter.SelectedChoice") { RelativeSource = RelativeSource.Self, UpdateSourceTrigger = UpdateSourceTrigger.PropertyChanged });
+                    new Binding("CommandParameter.SelectedChoice") { RelativeSource = RelativeSource.Self, Mode = BindingMode.OneWay });
                 BindingOperations.SetBinding(this, StateProperty,
                     new Binding("CommandParameter.State") { RelativeSource = RelativeSource.Self });
 
                 if (IsEditable)
                 {
                     // The Text binding is added only if IsEditable is already true when Command is
-                    // assigned. IsEditable must therefore be set first.
+                    // assigned. IsEditable must therefore be set first. Typed text reaches Chosen
+                    // only through UpdateBindingSource, after Dirty has been read.
                     BindingOperations.SetBinding(this, TextProperty,
-                        new Binding("CommandParameter.Chosen") { RelativeSource = RelativeSource.Self, UpdateSourceTrigger = UpdateSourceTrigger.PropertyChanged });
+                        new Binding("CommandParameter.Chosen") { RelativeSource = RelativeSource.Self, UpdateSourceTrigger = UpdateSourceTrigger.Explicit });
                 }
             }
         }
@@ -796,7 +798,7 @@ namespace NationalInstruments.FuseControls
                     }
                     else
                     {
-                        SelectItemHelper(prev - 1, -1, -1, prev);
+                        SelectItemHelper(next - 1, -1, -1, prev);
                     }
                 }
             }

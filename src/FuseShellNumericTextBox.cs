@@ -332,9 +332,11 @@ namespace NationalInstruments.FuseControls
 		private void ExecuteIfNecessary(object sender, DataTransferEventArgs e)
 		{
 			var parameter = CommandParameter as ValueCommandParameter;
-			// The decision to execute is taken before the formatted-value source is pushed. Only a
-			// ValueCommandParameter can cause execution.
-			bool execute = parameter != null && !parameter.Value.Equals(Value);
+			// SourceUpdated is raised only after an edit was written into the parameter, so the
+			// two values already agree here; a value coming from the parameter raises no
+			// SourceUpdated. The decision to execute is taken before the formatted-value source is
+			// pushed. Only a ValueCommandParameter can cause execution.
+			bool execute = parameter != null;
 			UpdateBindingSource();
 			if (execute)
 				CommandHelpers.ExecuteCommandSource(this);

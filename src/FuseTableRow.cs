@@ -257,6 +257,7 @@ namespace NationalInstruments.FuseControls
         /// </summary>
         internal void InitializeAsChildRow(int level, FuseTable owner, FuseTableRowDefinition definition, double rowIndent, IReadOnlyList<double> parentCellIndents, int parentAlternationIndex)
         {
+            Level = level;
             OwnerTable = owner;
             CanCollapse = definition.CanCollapse;
             // Only a level 0 row can be a group header.
@@ -348,26 +349,47 @@ namespace NationalInstruments.FuseControls
             }
         }
 
+        /// <summary>
+        /// Runs ClickCommand with the row's item when this row itself, not one of its child rows,
+        /// is clicked and the row can be clicked. A click that a part such as the expander arrow
+        /// handled runs nothing.
+        /// </summary>
+        protected override void OnMouseLeftButtonUp(MouseButtonEventArgs e)
+        {
+            base.OnMouseLeftButtonUp(e);
+            var source = e.OriginalSource as DependencyObject;
+            if (!e.Handled && CanClickRow && (source as FuseTableRow ?? source?.FindAncestorOfType<FuseTableRow>()) == this)
+            {
+                ClickCommand.Execute(Header);
+            }
+        }
+
         /// <inheritdoc/>
         protected override void ClearContainerForItemOverride(DependencyObject element, object item)
         {
             base.ClearContainerForItemOverride(element, item);
 
-            _rowDefinition = null;
-            _cellIndentsByColumn = null;
+            // The container being recycled is the child row, not this row.
+            if (!(element is FuseTableRow row))
+            {
+                return;
+            }
+
+            row._rowDefinition = null;
+            row._cellIndentsByColumn = null;
 
             // Reset values to default when the container is recycled
-            ClearValue(CanCollapseProperty);
-            ClearValue(IsGroupHeaderRowProperty);
-            ClearValue(PaddingProperty);
-            ClearValue(ClickCommandProperty);
-            ClearValue(OwnerTablePropertyKey);
-            ClearValue(CellDataPropertyKey);
-            ClearValue(ExpanderArrowIndentPropertyKey);
-            ClearValue(ParentAlternationIndexPropertyKey);
-            ClearValue(CanClickRowPropertyKey);
+            row.ClearValue(CanCollapseProperty);
+            row.ClearValue(IsGroupHeaderRowProperty);
+            row.ClearValue(PaddingProperty);
+            row.ClearValue(ClickCommandProperty);
+            row.ClearValue(OwnerTablePropertyKey);
+            row.ClearValue(CellDataPropertyKey);
+            row.ClearValue(ExpanderArrowIndentPropertyKey);
+            row.ClearValue(ParentAlternationIndexPropertyKey);
+            row.ClearValue(CanClickRowPropertyKey);
 
-            BindingOperations.ClearBinding(this, ItemsSourceProperty);
+            BindingOperations.ClearBinding(row, ItemsSourceProperty);
         }
     }
 }
