@@ -37,7 +37,8 @@ namespace NationalInstruments.Core
         private readonly ScopedFlag _executing = new ScopedFlag("Executing the command of this parameter");
         private string _state;
         private bool _visible = true;
-        private ImageSource _smallImageSource;
+        // Held as object, so copying and clearing it loads no WPF type.
+        private object _smallImageSource;
 
         public event PropertyChangedEventHandler PropertyChanged;
 
@@ -55,7 +56,7 @@ namespace NationalInstruments.Core
 
         public ImageSource SmallImageSource
         {
-            get => _smallImageSource;
+            get => (ImageSource)_smallImageSource;
             set => Set(ref _smallImageSource, value, nameof(SmallImageSource));
         }
 
@@ -75,7 +76,7 @@ namespace NationalInstruments.Core
             {
                 State = other.State;
                 Visible = other.Visible;
-                SmallImageSource = other.SmallImageSource;
+                Set(ref _smallImageSource, other._smallImageSource, nameof(SmallImageSource));
             }
         }
 
@@ -84,7 +85,7 @@ namespace NationalInstruments.Core
         {
             State = null;
             Visible = true;
-            SmallImageSource = null;
+            Set(ref _smallImageSource, null, nameof(SmallImageSource));
         }
 
         protected void OnPropertyChanged(string propertyName)
