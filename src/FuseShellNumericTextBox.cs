@@ -394,9 +394,14 @@ namespace NationalInstruments.FuseControls
 				// copied into the public FormattedValue. This leaves FormattedValue free to carry
 				// its own outside binding.
 				SetBinding(_bindableFormattedValueProperty, new Binding(FormattedValuePropertyName) {Source = this.CoreNumeric});
-				// The range is pushed again because OnRangeChanged ignores changes made while no
-				// core part exists.
+				// The range, interval and value are pushed again because their change handlers
+				// ignore changes made while no core part exists; the value under the same type
+				// rule as in OnValueChanged.
 				OnRangeChanged(Range);
+				OnIntervalChanged(Interval);
+				var type = CoreNumeric.Range.Minimum.Type;
+				if (Value != null && (type == null || type == Value.GetType()))
+					CoreNumeric.Value = new DynamicNumber(Value);
 			}
 		}
 

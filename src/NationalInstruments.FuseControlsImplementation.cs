@@ -136,10 +136,10 @@ namespace NationalInstruments.FuseControls
 
         private void ExecuteIfNecessary(object sender, DataTransferEventArgs e)
         {
-            // The command runs only when the parameter is a ValueCommandParameter whose stored
-            // value differs from the current Value. An update that leaves the two equal runs
-            // nothing, and any other parameter type never runs the command from a source update.
-            if (CommandParameter is ValueCommandParameter vParam && !vParam.Value.Equals(Value))
+            // SourceUpdated comes after an edit of Value was written into the parameter, so the
+            // two already agree here; a value coming from the parameter raises no SourceUpdated.
+            // Any other parameter type never runs the command from a source update.
+            if (CommandParameter is ValueCommandParameter)
             {
                 CommandHelpers.ExecuteCommandSource(this);
             }
