@@ -197,15 +197,7 @@ namespace NationalInstruments.FuseControls
 
 		protected void OnValueChanged(object newValue)
 		{
-			if (CoreNumeric!= null && newValue!= null)
-			{
-				var type = CoreNumeric.Range.Minimum.Type;
-				// The value is pushed into the core only while the core's range type is unknown or
-				// equals the value's type. A value of a different type is not shown until the
-				// range is updated.
-				if (type == null || type == newValue.GetType())
-					CoreNumeric.Value = new DynamicNumber(newValue);
-			}
+			PushValueToCore(newValue);
 			// Range is swapped only while it is still the shared default instance, compared by
 			// reference. A range that was set by hand or bound is never overwritten. An int value,
 			// for example, gets the full range of its number type, and that happens only once.
@@ -225,6 +217,18 @@ namespace NationalInstruments.FuseControls
 			// handlers see those updates.
 			var e = new ValueChangedEventArgs<object>(null, Value, PropertyChangeSource.UserInterface);
 			OnValueChanged(e);
+		}
+		private void PushValueToCore(object newValue)
+		{
+			if (CoreNumeric!= null && newValue!= null)
+			{
+				var type = CoreNumeric.Range.Minimum.Type;
+				// The value is pushed into the core only while the core's range type is unknown or
+				// equals the value's type. A value of a different type is not shown until the
+				// range is updated.
+				if (type == null || type == newValue.GetType())
+					CoreNumeric.Value = new DynamicNumber(newValue);
+			}
 		}
 		protected void OnBindableFormattedValueChanged(string newValue)
 		{
@@ -395,13 +399,10 @@ namespace NationalInstruments.FuseControls
 				// its own outside binding.
 				SetBinding(_bindableFormattedValueProperty, new Binding(FormattedValuePropertyName) {Source = this.CoreNumeric});
 				// The range, interval and value are pushed again because their change handlers
-				// ignore changes made while no core part exists; the value under the same type
-				// rule as in OnValueChanged.
+				// ignore changes made while no core part exists.
 				OnRangeChanged(Range);
 				OnIntervalChanged(Interval);
-				var type = CoreNumeric.Range.Minimum.Type;
-				if (Value != null && (type == null || type == Value.GetType()))
-					CoreNumeric.Value = new DynamicNumber(Value);
+				PushValueToCore(Value);
 			}
 		}
 

@@ -60,9 +60,6 @@ namespace NationalInstruments.Core
             set => Set(ref _smallImageSource, value, nameof(SmallImageSource));
         }
 
-        /// <summary>The services attached now (needed by the stand-in: services are looked up here).</summary>
-        public IReadOnlyList<object> Services => _services;
-
         internal bool IsExecuting => _executing.IsSet;
 
         public void AttachService(object service) => _services.Add(service);

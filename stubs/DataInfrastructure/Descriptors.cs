@@ -58,7 +58,6 @@ namespace NationalInstruments.DataInfrastructure.Descriptors
 
         private class Descriptor<T>
         {
-            public Type DescribedType => typeof(T);
         }
 
         private sealed class NumericDescriptor<T> : Descriptor<T>, IOpNumeric<T>
