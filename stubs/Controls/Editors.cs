@@ -1,9 +1,11 @@
 // Stand-in for the maker's numeric editors (NationalInstruments.Controls and
 // NationalInstruments.Core.UIInternal), which cannot be had here; written from the calls of
 // NationalInstruments.FuseControls, not from the maker's code. Small text-box editors: they show
-// the value as text and take typed text back into the value on Enter or focus loss.
+// the value as text, take edited text back into the value on Enter or focus loss, and step the
+// value by Interval on Up and Down.
 using System;
 using System.Globalization;
+using System.Numerics;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
@@ -33,6 +35,8 @@ namespace NationalInstruments.Controls
         public static readonly DependencyProperty InteractionModeProperty = DependencyProperty.Register(
             nameof(InteractionMode), typeof(NumericTextBoxInteractionModes), typeof(NumericTextBoxPrecisionTimeSpan),
             new PropertyMetadata(NumericTextBoxInteractionModes.ButtonClicks | NumericTextBoxInteractionModes.ScrollWheel | NumericTextBoxInteractionModes.TextInput));
+
+        private string _shownText;
 
         public NumericTextBoxPrecisionTimeSpan()
         {
@@ -75,13 +79,19 @@ namespace NationalInstruments.Controls
             {
                 CommitText();
             }
-            else if ((InteractionMode & NumericTextBoxInteractionModes.ArrowKeys) != 0 && (e.Key == Key.Up || e.Key == Key.Down))
+            base.OnKeyDown(e);
+        }
+
+        // Up and Down are taken before the text box's own caret keys can handle them.
+        protected override void OnPreviewKeyDown(KeyEventArgs e)
+        {
+            if ((InteractionMode & NumericTextBoxInteractionModes.ArrowKeys) != 0 && (e.Key == Key.Up || e.Key == Key.Down))
             {
                 var step = e.Key == Key.Up ? Interval.TotalSeconds : -Interval.TotalSeconds;
                 SetCurrentValue(ValueProperty, Clamp(PrecisionTimeSpan.FromSeconds(Value.TotalSeconds + step)));
                 e.Handled = true;
             }
-            base.OnKeyDown(e);
+            base.OnPreviewKeyDown(e);
         }
 
         protected override void OnLostKeyboardFocus(KeyboardFocusChangedEventArgs e)
@@ -92,7 +102,8 @@ namespace NationalInstruments.Controls
 
         private void CommitText()
         {
-            if (PrecisionTimeSpan.TryParse(Text, out var entered))
+            // Text still as it was last shown is no edit.
+            if (Text != _shownText && PrecisionTimeSpan.TryParse(Text, out var entered))
             {
                 SetCurrentValue(ValueProperty, Clamp(entered));
             }
@@ -102,7 +113,7 @@ namespace NationalInstruments.Controls
         private PrecisionTimeSpan Clamp(PrecisionTimeSpan value) =>
             value.CompareTo(Minimum) < 0 ? Minimum : value.CompareTo(Maximum) > 0 ? Maximum : value;
 
-        private void ShowValue() => SetCurrentValue(TextProperty, Value.ToString());
+        private void ShowValue() => SetCurrentValue(TextProperty, _shownText = Value.ToString());
     }
 }
 
@@ -128,6 +139,8 @@ namespace NationalInstruments.Core.UIInternal
 
         public static readonly DependencyProperty FormattedValueProperty = DependencyProperty.Register(
             nameof(FormattedValue), typeof(string), typeof(NumericTextBoxDynamicNumber), new PropertyMetadata(string.Empty));
+
+        private string _shownText;
 
         public NumericTextBoxDynamicNumber()
         {
@@ -172,11 +185,15 @@ namespace NationalInstruments.Core.UIInternal
 
         /// <summary>
         /// Takes the typed text into Value; false when the text is not a number of the value's
-        /// type, which then shows the value again.
+        /// type, which then shows the value again. Text still as it was last shown is no edit.
         /// </summary>
         public bool TryCommitValueChange()
         {
             var text = Text?.Trim() ?? string.Empty;
+            if (text == _shownText)
+            {
+                return true;
+            }
             if (text.Length == 0)
             {
                 if (AllowUndefinedValues)
@@ -187,25 +204,9 @@ namespace NationalInstruments.Core.UIInternal
                 ShowValue();
                 return false;
             }
-            var type = Value?.Type ?? Range?.Minimum.Type ?? typeof(double);
-            if (!double.TryParse(text, NumberStyles.Float, CultureInfo.InvariantCulture, out var number))
-            {
-                ShowValue();
-                return false;
-            }
-            try
-            {
-                number = Clamp(number);
-                var converted = type == typeof(double) ? number : Convert.ChangeType(number, type, CultureInfo.InvariantCulture);
-                SetCurrentValue(ValueProperty, new DynamicNumber(converted));
-            }
-            catch (Exception ex) when (ex is InvalidCastException || ex is OverflowException || ex is FormatException)
-            {
-                ShowValue();
-                return false;
-            }
+            var committed = TryStore(text, 0);
             ShowValue();
-            return true;
+            return committed;
         }
 
         protected override void OnKeyDown(KeyEventArgs e)
@@ -217,38 +218,154 @@ namespace NationalInstruments.Core.UIInternal
             base.OnKeyDown(e);
         }
 
+        // Up and Down step Value by Interval; they are taken before the text box's own caret keys.
+        protected override void OnPreviewKeyDown(KeyEventArgs e)
+        {
+            if (e.Key == Key.Up || e.Key == Key.Down)
+            {
+                TryStore(null, e.Key == Key.Up ? 1 : -1);
+                ShowValue();
+                e.Handled = true;
+            }
+            base.OnPreviewKeyDown(e);
+        }
+
         protected override void OnLostKeyboardFocus(KeyboardFocusChangedEventArgs e)
         {
             TryCommitValueChange();
             base.OnLostKeyboardFocus(e);
         }
 
-        private double Clamp(double number)
+        /// <summary>
+        /// Stores the number that the text gives, or with null text Value stepped by Interval
+        /// times step, worked out in the value's own kind of number (integers exactly, complex
+        /// numbers part by part) and clamped into Range.
+        /// </summary>
+        private bool TryStore(string text, int step)
         {
-            if (Range != null && TryGetDouble(Range.Minimum, out var minimum) && number < minimum)
+            var type = Value?.Type ?? Range?.Minimum.Type ?? typeof(double);
+            object number;
+            try
+            {
+                if (type == typeof(ComplexSingle) || type == typeof(ComplexDouble))
+                {
+                    if (!TryGetComplex(text, step, out var complex))
+                    {
+                        return false;
+                    }
+                    var real = Clamp(complex.Real, bound => ToComplex(bound).Real);
+                    var imaginary = Clamp(complex.Imaginary, bound => ToComplex(bound).Imaginary);
+                    number = type == typeof(ComplexSingle) ? new ComplexSingle((float)real, (float)imaginary) : new ComplexDouble(real, imaginary);
+                }
+                else if (Type.GetTypeCode(type) >= TypeCode.SByte && Type.GetTypeCode(type) <= TypeCode.UInt64 && !type.IsEnum)
+                {
+                    if (!TryGetInteger(text, step, out var integer))
+                    {
+                        return false;
+                    }
+                    number = Convert.ChangeType((decimal)Clamp(integer, ToInteger), type, CultureInfo.InvariantCulture);
+                }
+                else
+                {
+                    if (!TryGetReal(text, step, out var real))
+                    {
+                        return false;
+                    }
+                    number = Convert.ChangeType(Clamp(real, ToReal), type, CultureInfo.InvariantCulture);
+                }
+            }
+            catch (Exception ex) when (ex is InvalidCastException || ex is OverflowException || ex is FormatException)
+            {
+                return false;
+            }
+            SetCurrentValue(ValueProperty, new DynamicNumber(number));
+            return true;
+        }
+
+        private bool TryGetReal(string text, int step, out double real)
+        {
+            if (text == null)
+            {
+                real = ToReal(Value.Value) + step * ToReal(Interval.Value);
+                return true;
+            }
+            return double.TryParse(text, NumberStyles.Float, CultureInfo.InvariantCulture, out real);
+        }
+
+        // Integer text is parsed exactly; other number text is rounded to an integer.
+        private bool TryGetInteger(string text, int step, out BigInteger integer)
+        {
+            if (text == null)
+            {
+                integer = ToInteger(Value.Value) + step * ToInteger(Interval.Value);
+                return true;
+            }
+            if (BigInteger.TryParse(text, NumberStyles.Integer, CultureInfo.InvariantCulture, out integer))
+            {
+                return true;
+            }
+            var parsed = double.TryParse(text, NumberStyles.Float, CultureInfo.InvariantCulture, out var real);
+            integer = parsed ? new BigInteger(Math.Round(real)) : BigInteger.Zero;
+            return parsed;
+        }
+
+        // Complex text is taken in the form that the complex types' ToString writes: "a + bi".
+        private bool TryGetComplex(string text, int step, out (double Real, double Imaginary) complex)
+        {
+            if (text == null)
+            {
+                var value = ToComplex(Value.Value);
+                var interval = ToComplex(Interval.Value);
+                complex = (value.Real + step * interval.Real, value.Imaginary + step * interval.Imaginary);
+                return true;
+            }
+            var parts = text.EndsWith("i", StringComparison.Ordinal) ? text.Substring(0, text.Length - 1).Split(" + ") : Array.Empty<string>();
+            complex = default;
+            return parts.Length == 2
+                && double.TryParse(parts[0], NumberStyles.Float, CultureInfo.InvariantCulture, out complex.Real)
+                && double.TryParse(parts[1], NumberStyles.Float, CultureInfo.InvariantCulture, out complex.Imaginary);
+        }
+
+        private static double ToReal(object value) => Convert.ToDouble(value, CultureInfo.InvariantCulture);
+
+        private static BigInteger ToInteger(object value) => new BigInteger(Convert.ToDecimal(value, CultureInfo.InvariantCulture));
+
+        // A real number counts as a complex number with no imaginary part.
+        private static (double Real, double Imaginary) ToComplex(object value) =>
+            value is ComplexSingle single ? (single.Real, single.Imaginary)
+            : value is ComplexDouble complex ? (complex.Real, complex.Imaginary)
+            : (ToReal(value), 0.0);
+
+        /// <summary>
+        /// The number within Range; a bound that cannot be expressed in the number's kind does
+        /// not limit it.
+        /// </summary>
+        private T Clamp<T>(T number, Func<object, T> convert) where T : IComparable<T>
+        {
+            if (TryConvertBound(Range?.Minimum, convert, out var minimum) && number.CompareTo(minimum) < 0)
             {
                 return minimum;
             }
-            if (Range != null && TryGetDouble(Range.Maximum, out var maximum) && number > maximum)
+            if (TryConvertBound(Range?.Maximum, convert, out var maximum) && number.CompareTo(maximum) > 0)
             {
                 return maximum;
             }
             return number;
         }
 
-        private static bool TryGetDouble(DynamicNumber number, out double value)
+        private static bool TryConvertBound<T>(DynamicNumber bound, Func<object, T> convert, out T value)
         {
-            value = 0.0;
-            if (number?.Type == null || !(number.Value is IConvertible convertible))
+            value = default;
+            if (bound?.Type == null)
             {
                 return false;
             }
             try
             {
-                value = convertible.ToDouble(CultureInfo.InvariantCulture);
+                value = convert(bound.Value);
                 return true;
             }
-            catch (InvalidCastException)
+            catch (Exception ex) when (ex is InvalidCastException || ex is OverflowException)
             {
                 return false;
             }
@@ -265,7 +382,7 @@ namespace NationalInstruments.Core.UIInternal
 
         private void ShowValue()
         {
-            var text = Value?.ToString() ?? string.Empty;
+            var text = _shownText = Value?.ToString() ?? string.Empty;
             SetCurrentValue(TextProperty, text);
             SetCurrentValue(FormattedValueProperty, text);
         }

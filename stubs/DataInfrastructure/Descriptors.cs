@@ -18,8 +18,8 @@ namespace NationalInstruments.DataInfrastructure
 namespace NationalInstruments.DataInfrastructure.Descriptors
 {
     /// <summary>
-    /// Hands out the descriptor of a type. Only the numeric types and DynamicNumber have a
-    /// descriptor that implements IOpNumeric.
+    /// Hands out the descriptor of a type. Only the numeric types (the complex ones included)
+    /// and DynamicNumber have a descriptor that implements IOpNumeric.
     /// </summary>
     public static class DataTypeDescriptors
     {
@@ -33,6 +33,14 @@ namespace NationalInstruments.DataInfrastructure.Descriptors
             if (type == typeof(Number))
             {
                 return new NumericDescriptor<T>((T)(object)new Number(1.0));
+            }
+            if (type == typeof(ComplexSingle))
+            {
+                return new NumericDescriptor<T>((T)(object)new ComplexSingle(1f, 0f));
+            }
+            if (type == typeof(ComplexDouble))
+            {
+                return new NumericDescriptor<T>((T)(object)new ComplexDouble(1.0, 0.0));
             }
             switch (Type.GetTypeCode(type))
             {
