@@ -140,6 +140,13 @@ namespace NationalInstruments.Core.UIInternal
         public static readonly DependencyProperty FormattedValueProperty = DependencyProperty.Register(
             nameof(FormattedValue), typeof(string), typeof(NumericTextBoxDynamicNumber), new PropertyMetadata(string.Empty));
 
+        public static readonly DependencyProperty InteractionModeProperty = DependencyProperty.Register(
+            nameof(InteractionMode), typeof(NumericTextBoxInteractionModes), typeof(NumericTextBoxDynamicNumber),
+            new PropertyMetadata(NumericTextBoxInteractionModes.ArrowKeys | NumericTextBoxInteractionModes.ButtonClicks | NumericTextBoxInteractionModes.ScrollWheel | NumericTextBoxInteractionModes.TextInput));
+
+        public static readonly DependencyProperty SelectOnFocusProperty = DependencyProperty.Register(
+            nameof(SelectOnFocus), typeof(bool), typeof(NumericTextBoxDynamicNumber), new PropertyMetadata(false));
+
         private string _shownText;
 
         public NumericTextBoxDynamicNumber()
@@ -180,6 +187,18 @@ namespace NationalInstruments.Core.UIInternal
             set => SetValue(FormattedValueProperty, value);
         }
 
+        public NumericTextBoxInteractionModes InteractionMode
+        {
+            get => (NumericTextBoxInteractionModes)GetValue(InteractionModeProperty);
+            set => SetValue(InteractionModeProperty, value);
+        }
+
+        public bool SelectOnFocus
+        {
+            get => (bool)GetValue(SelectOnFocusProperty);
+            set => SetValue(SelectOnFocusProperty, value);
+        }
+
         /// <summary>The value as last taken in, after parsing and clamping.</summary>
         public DynamicNumber CoercedValue { get; private set; }
 
@@ -218,16 +237,26 @@ namespace NationalInstruments.Core.UIInternal
             base.OnKeyDown(e);
         }
 
-        // Up and Down step Value by Interval; they are taken before the text box's own caret keys.
+        // With ArrowKeys, Up and Down step Value by Interval; they are taken before the text box's
+        // own caret keys.
         protected override void OnPreviewKeyDown(KeyEventArgs e)
         {
-            if (e.Key == Key.Up || e.Key == Key.Down)
+            if ((InteractionMode & NumericTextBoxInteractionModes.ArrowKeys) != 0 && (e.Key == Key.Up || e.Key == Key.Down))
             {
                 TryStore(null, e.Key == Key.Up ? 1 : -1);
                 ShowValue();
                 e.Handled = true;
             }
             base.OnPreviewKeyDown(e);
+        }
+
+        protected override void OnGotKeyboardFocus(KeyboardFocusChangedEventArgs e)
+        {
+            base.OnGotKeyboardFocus(e);
+            if (SelectOnFocus)
+            {
+                SelectAll();
+            }
         }
 
         protected override void OnLostKeyboardFocus(KeyboardFocusChangedEventArgs e)
@@ -338,10 +367,14 @@ namespace NationalInstruments.Core.UIInternal
 
         /// <summary>
         /// The number within Range; a bound that cannot be expressed in the number's kind does
-        /// not limit it.
+        /// not limit it, and NaN lies below no bound, so it is kept.
         /// </summary>
         private T Clamp<T>(T number, Func<object, T> convert) where T : IComparable<T>
         {
+            if (number is double real && double.IsNaN(real))
+            {
+                return number;
+            }
             if (TryConvertBound(Range?.Minimum, convert, out var minimum) && number.CompareTo(minimum) < 0)
             {
                 return minimum;
