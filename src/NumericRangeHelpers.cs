@@ -56,7 +56,8 @@ namespace NationalInstruments.FuseControls
                 // Without AllowDecimalPoint an integer type rejects "1.5" with a FormatException,
                 // which returns returnForInvalidValue instead of rounding.
                 var style = NumberStyles.AllowLeadingWhite | NumberStyles.AllowTrailingWhite | NumberStyles.AllowLeadingSign | NumberStyles.AllowExponent;
-                if (valueType.IsFloatingPoint())
+                // An Adapt type is parsed as the type it carries, as GetMaximumRange does.
+                if ((valueType.GetKind() == NITypeKind.Adapt ? valueType.GetDataType() : valueType).IsFloatingPoint())
                 {
                     style |= NumberStyles.AllowDecimalPoint;
                 }                
@@ -70,7 +71,7 @@ namespace NationalInstruments.FuseControls
                 if (range != null)
                 {
                     // A range whose bounds cannot convert to double, such as a complex range,
-                    // makes ChangeType throw; that exception is not caught here.
+                    // makes ChangeType throw an InvalidCastException.
                     isOverflow = doubleValue > (double)Convert.ChangeType(range.GetMaximum(), typeof(double), CultureInfo.InvariantCulture);
                     isUnderflow = doubleValue < (double)Convert.ChangeType(range.GetMinimum(), typeof(double), CultureInfo.InvariantCulture);
                 }
@@ -91,6 +92,12 @@ namespace NationalInstruments.FuseControls
             }
             catch (ArgumentNullException)
             {
+                return returnForInvalidValue;
+            }
+            catch (InvalidCastException)
+            {
+                // The bounds of a complex range do not convert to double, so the value cannot be
+                // compared with them.
                 return returnForInvalidValue;
             }
             // At this point we know that the new value is >= maximum value
@@ -163,10 +170,11 @@ namespace NationalInstruments.FuseControls
             var kind = valueType.GetKind();
             IRange range = null;
             // An Adapt type carries an underlying data type, and the range is taken from that
-            // type's kind.
+            // type.
             if (kind.Equals(NITypeKind.Adapt))
             {
-                kind = valueType.GetDataType().GetKind();
+                valueType = valueType.GetDataType();
+                kind = valueType.GetKind();
             }
             switch (kind)
             {

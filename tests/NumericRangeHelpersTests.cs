@@ -26,6 +26,7 @@ namespace NationalInstruments.FuseControls.Tests
             new object[] { Types.CreateFixedPoint(false, 8, 4), false, new Number(0.0), new Number(15.9375) },
             new object[] { Types.CreateComplexFixedPoint(true, 8, 4), false, ComplexNumber.Create(new Number(-8.0), new Number(-8.0)), ComplexNumber.Create(new Number(7.9375), new Number(7.9375)) },
             new object[] { Types.CreateAdapt(Types.Int16), false, short.MinValue, short.MaxValue },
+            new object[] { Types.CreateAdapt(SignedFixed), false, new Number(-8.0), new Number(7.9375) },
         };
 
         [Theory]
@@ -59,19 +60,28 @@ namespace NationalInstruments.FuseControls.Tests
             Assert.Equal(expected, NumericRangeHelpers.ClampToRange(value, type));
         }
 
-        [Fact]
-        public void ClampToRange_InRangeGivesTheSameObjectBack()
+        public static IEnumerable<object[]> FloatingPointTypes() => new[]
+        {
+            new object[] { Types.Double },
+            new object[] { Types.CreateAdapt(Types.Double) },
+        };
+
+        [Theory]
+        [MemberData(nameof(FloatingPointTypes))]
+        public void ClampToRange_InRangeGivesTheSameObjectBack(NIType type)
         {
             // Not a string, so the object given back cannot be the text it was parsed from.
             var value = new StringBuilder("1.5");
 
-            Assert.Same(value, NumericRangeHelpers.ClampToRange(value, Types.Double, "invalid"));
+            Assert.Same(value, NumericRangeHelpers.ClampToRange(value, type, "invalid"));
         }
 
         public static IEnumerable<object[]> InvalidValues() => new[]
         {
             new object[] { Types.Double, "abc" },
             new object[] { Types.Int32, "1.5" },
+            // A complex range cannot be compared with a real number.
+            new object[] { Types.ComplexDouble, "1" },
         };
 
         [Theory]
@@ -81,12 +91,6 @@ namespace NationalInstruments.FuseControls.Tests
             var invalid = new object();
 
             Assert.Same(invalid, NumericRangeHelpers.ClampToRange(value, type, invalid));
-        }
-
-        [Fact]
-        public void ClampToRange_ThrowsForAComplexRange()
-        {
-            Assert.Throws<InvalidCastException>(() => NumericRangeHelpers.ClampToRange("1", Types.ComplexDouble));
         }
 
         public static IEnumerable<object[]> Deltas() => new[]

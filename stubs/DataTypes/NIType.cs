@@ -56,26 +56,23 @@ namespace NationalInstruments.DataTypes
 
         public NITypeKind GetKind() => _kind;
 
-        /// <summary>An Adapt type answers the other questions for the type it carries.</summary>
-        private NIType Carried => _kind == NITypeKind.Adapt && _dataType != null ? _dataType : this;
-
         /// <summary>The type an Adapt type carries; null for other kinds.</summary>
         public NIType GetDataType() => _dataType;
 
-        public bool IsFloatingPoint() => Carried._kind is NITypeKind.SGL or NITypeKind.DBL or NITypeKind.EXT or NITypeKind.CSG or NITypeKind.CDB or NITypeKind.CXT;
+        public bool IsFloatingPoint() => _kind is NITypeKind.SGL or NITypeKind.DBL or NITypeKind.EXT or NITypeKind.CSG or NITypeKind.CDB or NITypeKind.CXT;
 
-        public bool IsAnyComplexFixedPoint() => Carried._kind is NITypeKind.ComplexFixedPoint or NITypeKind.ComplexFixedPointAnyWidth;
+        public bool IsAnyComplexFixedPoint() => _kind is NITypeKind.ComplexFixedPoint or NITypeKind.ComplexFixedPointAnyWidth;
 
-        public bool IsTimestamp() => Carried._kind == NITypeKind.Timestamp;
+        public bool IsTimestamp() => _kind == NITypeKind.Timestamp;
 
         /// <summary>The step of a fixed-point type: 2^(integer word length - word length).</summary>
-        public Number Delta() => new Number(Math.Pow(2.0, Carried._integerWordLength - Carried._wordLength));
+        public Number Delta() => new Number(Math.Pow(2.0, _integerWordLength - _wordLength));
 
         /// <summary>The smallest value of a fixed-point type.</summary>
-        public Number RangeMin() => Carried._isSigned ? new Number(-Math.Pow(2.0, Carried._integerWordLength - 1)) : new Number(0.0);
+        public Number RangeMin() => _isSigned ? new Number(-Math.Pow(2.0, _integerWordLength - 1)) : new Number(0.0);
 
         /// <summary>The largest value of a fixed-point type.</summary>
-        public Number RangeMax() => new Number(Math.Pow(2.0, Carried._integerWordLength - (Carried._isSigned ? 1 : 0)) - (double)Delta());
+        public Number RangeMax() => new Number(Math.Pow(2.0, _integerWordLength - (_isSigned ? 1 : 0)) - (double)Delta());
 
         public override string ToString()
         {
