@@ -107,8 +107,8 @@ namespace NationalInstruments.FuseControls
             // This handler is registered for TextToMatch, case sensitivity and both brushes. A
             // change to Text alone does not rebuild the inlines.
             FuseHighlightableTextBlock control = (FuseHighlightableTextBlock)d;
-            // With no search term nothing is rebuilt, and the inlines keep whatever was last
-            // built.
+            // When the search term is cleared, the inlines are rebuilt as the plain text, so no
+            // earlier highlight is left showing.
             if (!string.IsNullOrEmpty(control.TextToMatch))
             {
                 // Brush changes reuse the cached regex. It already exists, because TextToMatch
@@ -165,6 +165,12 @@ namespace NationalInstruments.FuseControls
                         control.Inlines.Add(stringParts[i]);
                     }
                 }
+            }
+            else if (e.Property == TextToMatchProperty)
+            {
+                string txt = control.Text;
+                control.Inlines.Clear();
+                control.Inlines.Add(txt);
             }
         }
 

@@ -195,7 +195,7 @@ namespace NationalInstruments.FuseControls
 			be.UpdateSource();
 		}
 
-		protected void OnValueChanged(object newValue)
+		protected void OnValueChanged(object oldValue, object newValue)
 		{
 			PushValueToCore(newValue);
 			// Range is swapped only while it is still the shared default instance, compared by
@@ -215,7 +215,7 @@ namespace NationalInstruments.FuseControls
 			}
 			// Raised on every change of Value, after range and interval have been updated, so
 			// handlers see those updates.
-			var e = new ValueChangedEventArgs<object>(null, Value, PropertyChangeSource.UserInterface);
+			var e = new ValueChangedEventArgs<object>(oldValue, Value, PropertyChangeSource.UserInterface);
 			OnValueChanged(e);
 		}
 		private void PushValueToCore(object newValue)
@@ -398,11 +398,12 @@ namespace NationalInstruments.FuseControls
 				// copied into the public FormattedValue. This leaves FormattedValue free to carry
 				// its own outside binding.
 				SetBinding(_bindableFormattedValueProperty, new Binding(FormattedValuePropertyName) {Source = this.CoreNumeric});
-				// The range, interval and value are pushed again because their change handlers
-				// ignore changes made while no core part exists.
+				// The range, interval, value and AllowUndefinedValues are pushed again because their
+				// change handlers ignore changes made while no core part exists.
 				OnRangeChanged(Range);
 				OnIntervalChanged(Interval);
 				PushValueToCore(Value);
+				OnAllowUndefinedValuesChanged(AllowUndefinedValues);
 			}
 		}
 
@@ -487,7 +488,7 @@ namespace NationalInstruments.FuseControls
 
 		private static void ValueChangedShim(DependencyObject d, DependencyPropertyChangedEventArgs args)
 		{
-			((FuseShellNumericTextBox)d).OnValueChanged(args.NewValue);
+			((FuseShellNumericTextBox)d).OnValueChanged(args.OldValue, args.NewValue);
 		}
 		private static void BindableFormattedValueChangedShim(DependencyObject d, DependencyPropertyChangedEventArgs args)
 		{

@@ -139,12 +139,13 @@ namespace NationalInstruments.FuseControls
 
         internal static (string TextBlockFirstFormatSection, string TextBlockSecondFormatSection, string TextBlockThirdFormatSection) ParseSingleLinkFormatString(string formatString)
         {
-            // With no '<' the whole string is one segment and becomes plain text with no link.
+            // With no '<', or no '>' after the first '<', the whole string becomes plain text with
+            // no link.
             string[] splitStrings = formatString.Split('<');
             string textBlockFirstFormatSection = splitStrings[0];
-            if (splitStrings.Length < 2)
+            if (splitStrings.Length < 2 || !splitStrings[1].Contains('>'))
             {
-                return (textBlockFirstFormatSection, string.Empty, string.Empty);
+                return (formatString, string.Empty, string.Empty);
             }
             // Takes the text between the first '>' after the first '<' and the next '>'. Example:
             // "Click <a>here</a> now" splits on '<' into "Click ", "a>here", "/a> now"; "a>here"

@@ -262,12 +262,15 @@ namespace NationalInstruments.FuseControls
         /// <param name="e">TextCompositionEventArgs</param>
         protected override void OnTextInput(System.Windows.Input.TextCompositionEventArgs e)
         {
+            // A key flagged in OnPreviewKeyDown already ran the command from the TextChanged
+            // that base.OnTextInput raises, so it is not run a second time here.
+            var executedOnTextChanged = _updatingTextFromIME;
             base.OnTextInput(e);
 
             var bindingExpression = GetBindingExpression(TextProperty);
             // Per-keystroke execution happens only with a PropertyChanged trigger. Other triggers
             // wait for Enter, focus loss or CommitPendingEdits.
-            if (bindingExpression != null && bindingExpression.ParentBinding.UpdateSourceTrigger == UpdateSourceTrigger.PropertyChanged)
+            if (!executedOnTextChanged && bindingExpression != null && bindingExpression.ParentBinding.UpdateSourceTrigger == UpdateSourceTrigger.PropertyChanged)
             {
                 ExecuteCommandAndMaintainCaretIndex();
             }
@@ -286,9 +289,10 @@ namespace NationalInstruments.FuseControls
             base.OnTextChanged(e);
             if (_updatingTextFromIME)
             {
-                // Execute first, then clear the flag, so execution runs once per flagged key.
-                ExecuteCommandAndMaintainCaretIndex();
+                // Clear the flag first, so a command that rewrites Text does not run again from
+                // the nested TextChanged; execution runs once per flagged key.
                 _updatingTextFromIME = false;
+                ExecuteCommandAndMaintainCaretIndex();
             }
         }
 

@@ -129,8 +129,8 @@ namespace NationalInstruments.FuseControls
                 cellDef.Seal();
             }
 
-            // ChildRowDefinition must not be null when the definition is sealed.
-            ChildRowDefinition.Seal();
+            // A null ChildRowDefinition marks rows without children and has nothing to seal.
+            ChildRowDefinition?.Seal();
         }
     }
 }
